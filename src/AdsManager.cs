@@ -1,0 +1,79 @@
+using UnityEngine;
+
+using GoogleMobileAds.Api;
+
+public class AdsManager : MonoBehaviour {
+
+	public static AdsManager Instance;
+
+	private InterstitialAd interstitial;
+
+	private BannerView bannerView;
+
+	private string adMobBannerID = "ca-app-pub-XXXXXXXXXXXXXXXX/BANNER_AD_UNIT_ID";
+	private string adMobInterstitialID = "ca-app-pub-XXXXXXXXXXXXXXXX/INTERSTITIAL_AD_UNIT_ID";
+
+	/// <summary>
+	/// Set in Awake so other scripts' Start can use it; a later instance replaces this one.
+	/// </summary>
+	void Awake () {
+
+		Instance = this;
+
+	}
+	// Use this for initialization
+	void Start () {
+
+		LoadAdMobIntertitial();
+		ShowAdMobBaner ();
+
+		// Invoke finds the method by name, so a rename must change this string too; it runs two
+		// seconds after Start.
+		Invoke ("InitChartboost", 2);
+
+	}
+	
+	public void ShowAdMobBaner () {
+		
+		RequestBanner ();
+		Debug.Log ("banner is working  ");
+	}
+
+	public void LoadAdMobIntertitial () {
+		
+		RequestInterstitial ();
+		Debug.Log ("button is working fine, there should be interstitial ");
+	}
+	
+	/// <summary>
+	/// interstitial is null until LoadAdMobIntertitial has run.
+	/// </summary>
+	public void ShowAdMobIntertitial () {
+		interstitial.Show ();
+	}
+
+	private void RequestBanner()
+	{
+		string id = adMobBannerID;
+		
+		// Create a 320x50 banner at the top of the screen.
+		bannerView = new BannerView(id, AdSize.Banner, AdPosition.Top);
+		AdRequest request = new AdRequest.Builder().Build();
+		bannerView.LoadAd(request);
+		
+	}
+	
+	private void RequestInterstitial()
+	{
+		string id = adMobInterstitialID;
+		
+		// Initialize an InterstitialAd.
+		this.interstitial = new InterstitialAd(id);
+		AdRequest request = new AdRequest.Builder().Build();
+		
+		// Load the interstitial with the request.
+		interstitial.LoadAd(request);
+		
+	}
+
+}
