@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using GoogleMobileAds.Api;
+using ChartboostSDK;
 
 public class AdsManager : MonoBehaviour {
 
@@ -37,6 +38,12 @@ public class AdsManager : MonoBehaviour {
 		
 		RequestBanner ();
 		Debug.Log ("banner is working  ");
+	}
+
+	public void InitChartboost () {
+
+		Chartboost.Create ();
+		Debug.Log ("chartboost is working ");
 	}
 
 	public void LoadAdMobIntertitial () {
