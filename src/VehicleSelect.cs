@@ -185,9 +185,8 @@ public class VehicleSelect : MonoBehaviour
     public void BuyVehicle()
     {
 
-        // This needs strictly more than the price: 500 earned against a price of 500 opens the
-        // cash dialog.
-        if (PlayerPrefs.GetInt("Earning") > price[listIndex])
+        // Earnings that cover the price buy the vehicle; less opens the cash dialog.
+        if (PlayerPrefs.GetInt("Earning") >= price[listIndex])
         {
             PlayerPrefs.SetInt("Earning", PlayerPrefs.GetInt("Earning") - price[listIndex]);
 

@@ -16,8 +16,7 @@ public class VehicleSeletion : MonoBehaviour {
 	void Update () {
         click = GetComponent<AudioSource>();
 
-        // Shows the saved value plus one, e.g. a stored 500 reads "Earning: 501".
-        earningText.text = "Earning: " + (1 + PlayerPrefs.GetInt("Earning")).ToString();
+        earningText.text = "Earning: " + PlayerPrefs.GetInt("Earning").ToString();
 
         if (Input.GetKeyDown(KeyCode.P))
         {
