@@ -11,7 +11,13 @@ public static class Player {
     public static void Main() {
         Start();
         string line;
-        while (!Engine.quit && (line = Console.ReadLine()) != null) Do(line);
+        while (!Engine.quit && (line = Console.ReadLine()) != null) {
+            try {
+                Do(line);
+            } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+                Console.WriteLine("cannot read: " + line);
+            }
+        }
     }
 
     public static void Start() {

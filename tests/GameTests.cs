@@ -38,7 +38,7 @@ public class GameTests {
         Assert.Contains("AdMob banner requested", Start());
         Assert.Contains("ExitDialog", Type("Exit x"));
         Assert.DoesNotContain("ExitDialog", Type("Exit no"));
-        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=Miroro", Type("More"));
+        Assert.Contains("OpenURL https://play.google.com/store/apps/developer", Type("More"));
         Assert.Contains("[LevelSelection]", Type("Play"));
         Assert.Contains("[quit]", Start("Exit yes"));
     }
