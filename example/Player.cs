@@ -29,9 +29,7 @@ public static class Player {
         Engine.scenes.Add(("LevelSelection", LevelMap));
         Engine.scenes.Add(("VehicleSelection", Garage));
         Engine.Load(0);
-        // The screen shows a newly loaded scene after its first frame.
-        if (Engine.Frame()) Engine.Frame();
-        Screen();
+        FrameAndScreen();
     }
 
     /// <summary>Carries out one typed command, runs one frame and prints the screen.</summary>
@@ -45,7 +43,11 @@ public static class Player {
         else if (w[0] == "show" && g) Show(g);
         else if (w[0] == "move" || w[0] == "show") Console.WriteLine("no active object " + w[1]);
         else Press(w[0], w.Length > 1 ? w[1] : null);
-        // The screen shows a newly loaded scene after its first frame.
+        FrameAndScreen();
+    }
+
+    // The screen shows a newly loaded scene after its first frame.
+    static void FrameAndScreen() {
         if (Engine.Frame()) Engine.Frame();
         Screen();
     }
