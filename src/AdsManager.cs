@@ -33,6 +33,13 @@ public class AdsManager : MonoBehaviour {
 		Invoke ("InitChartboost", 2);
 
 	}
+
+	// The native ads outlive the scene, so they are released with this object.
+	void OnDestroy () {
+
+		if (bannerView != null) bannerView.Destroy ();
+		if (interstitial != null) interstitial.Destroy ();
+	}
 	
 	public void ShowAdMobBaner () {
 		
@@ -63,6 +70,8 @@ public class AdsManager : MonoBehaviour {
 	{
 		string id = adMobBannerID;
 		
+		// A new request replaces the banner on screen.
+		if (bannerView != null) bannerView.Destroy ();
 		// Create a 320x50 banner at the top of the screen.
 		bannerView = new BannerView(id, AdSize.Banner, AdPosition.Top);
 		AdRequest request = new AdRequest.Builder().Build();
@@ -74,7 +83,8 @@ public class AdsManager : MonoBehaviour {
 	{
 		string id = adMobInterstitialID;
 		
-		// Initialize an InterstitialAd.
+		// Initialize an InterstitialAd, releasing the one it replaces.
+		if (interstitial != null) interstitial.Destroy ();
 		this.interstitial = new InterstitialAd(id);
 		AdRequest request = new AdRequest.Builder().Build();
 		

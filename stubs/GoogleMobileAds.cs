@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK, an ad service that is not rebuilt here: no ad is
-// fetched; what is requested and shown is logged, and an interstitial shows only once loaded.
+// fetched; what is requested, shown and destroyed is logged, and an interstitial shows only once loaded.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api {
@@ -20,6 +20,7 @@ public class BannerView {
     readonly string id;
     public BannerView(string adUnitId, AdSize size, AdPosition position) { id = adUnitId; }
     public void LoadAd(AdRequest request) => Debug.Log("AdMob banner requested: " + id);
+    public void Destroy() => Debug.Log("AdMob banner destroyed: " + id);
 }
 
 public class InterstitialAd {
@@ -35,6 +36,11 @@ public class InterstitialAd {
     public void Show() {
         if (loaded) Debug.Log("AdMob interstitial shown: " + id);
         loaded = false;
+    }
+
+    public void Destroy() {
+        loaded = false;
+        Debug.Log("AdMob interstitial destroyed: " + id);
     }
 }
 }

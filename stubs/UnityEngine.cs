@@ -83,6 +83,7 @@ public sealed class GameObject : Object {
     internal void Kill() {
         if (destroyed) return;
         destroyed = true;
+        foreach (var m in parts.OfType<MonoBehaviour>().Where(m => m.awoken)) m.Call("OnDestroy");
         foreach (var c in parts) c.destroyed = true;
         foreach (var t in transform.children.ToList()) t.gameObject.Kill();
         transform.Attach(null);

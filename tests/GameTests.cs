@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -238,5 +239,8 @@ public class GameTests {
         Assert.Contains("Chartboost started", menu);
         Assert.DoesNotContain("Error", menu);
         Assert.Contains("AdMob interstitial shown", Type("ShowAdMobIntertitial"));
+        // One banner was on screen; each banner requested on the way into a level replaces one.
+        var level = Type("Play", "LoadNewLevel Level1");
+        Assert.Equal(Regex.Matches(level, "banner requested").Count, Regex.Matches(level, "banner destroyed").Count);
     }
 }
