@@ -8,7 +8,7 @@ public class PlayerPointer : MonoBehaviour {
         // Looks up the Car-tagged object until one is found, then follows it.
         if(!player)
         {
-            player = GameObject.FindGameObjectWithTag("Car").transform;
+            player = GameObject.FindGameObjectWithTag("Car")?.transform;
         }
         else
         {
