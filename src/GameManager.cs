@@ -102,10 +102,10 @@ public class GameManager : MonoBehaviour
 
 		if(!isFinished)
 		{
-		    float tmx = Mathf.Floor(Mathf.RoundToInt(maxtime)/60f);
+		    float minutes = Mathf.Floor(Mathf.RoundToInt(maxtime)/60f);
 	    	// Seconds are not zero-padded: 125.4 s shows as "2:5".
-	    	float tmy = Mathf.RoundToInt(maxtime)%60;
-			timeText.text = "Time Left: " + tmx.ToString() + ":" + tmy.ToString();
+	    	float seconds = Mathf.RoundToInt(maxtime)%60;
+			timeText.text = "Time Left: " + minutes.ToString() + ":" + seconds.ToString();
 		}
 
 
