@@ -133,13 +133,13 @@ public class MonoBehaviour : Behaviour {
 }
 
 public class Transform : Component {
-    internal Transform up;
+    internal Transform parentTransform;
     internal List<Transform> children = new();
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
 
     public Transform parent {
-        get => up;
+        get => parentTransform;
         set {
             var p = position;
             var r = rotation;
@@ -150,19 +150,19 @@ public class Transform : Component {
     }
 
     internal void Attach(Transform p) {
-        up?.children.Remove(this);
-        up = p;
+        parentTransform?.children.Remove(this);
+        parentTransform = p;
         p?.children.Add(this);
     }
 
     public Vector3 position {
-        get => up ? up.position + up.rotation * localPosition : localPosition;
-        set => localPosition = up ? Quaternion.Inverse(up.rotation) * (value - up.position) : value;
+        get => parent ? parent.position + parent.rotation * localPosition : localPosition;
+        set => localPosition = parent ? Quaternion.Inverse(parent.rotation) * (value - parent.position) : value;
     }
 
     public Quaternion rotation {
-        get => up ? up.rotation * localRotation : localRotation;
-        set => localRotation = up ? Quaternion.Inverse(up.rotation) * value : value;
+        get => parent ? parent.rotation * localRotation : localRotation;
+        set => localRotation = parent ? Quaternion.Inverse(parent.rotation) * value : value;
     }
 
     public int childCount => children.Count;
