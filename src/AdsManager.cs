@@ -68,12 +68,10 @@ public class AdsManager : MonoBehaviour {
 
 	private void RequestBanner()
 	{
-		string id = adMobBannerID;
-		
 		// A new request replaces the banner on screen.
 		if (bannerView != null) bannerView.Destroy ();
 		// Create a 320x50 banner at the top of the screen.
-		bannerView = new BannerView(id, AdSize.Banner, AdPosition.Top);
+		bannerView = new BannerView(adMobBannerID, AdSize.Banner, AdPosition.Top);
 		AdRequest request = new AdRequest.Builder().Build();
 		bannerView.LoadAd(request);
 		
@@ -81,11 +79,9 @@ public class AdsManager : MonoBehaviour {
 	
 	private void RequestInterstitial()
 	{
-		string id = adMobInterstitialID;
-		
 		// Initialize an InterstitialAd, releasing the one it replaces.
 		if (interstitial != null) interstitial.Destroy ();
-		this.interstitial = new InterstitialAd(id);
+		this.interstitial = new InterstitialAd(adMobInterstitialID);
 		AdRequest request = new AdRequest.Builder().Build();
 		
 		// Load the interstitial with the request.
