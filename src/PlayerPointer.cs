@@ -12,7 +12,7 @@ public class PlayerPointer : MonoBehaviour {
         }
         else
         {
-            transform.position = new Vector3(player.position.x, player.position.y, player.position.z);
+            transform.position = player.position;
             transform.rotation = player.rotation;
         }
 	}

@@ -80,7 +80,7 @@ public class VehicleSelect : MonoBehaviour
         // named after the vehicle GameObject set to 1, so renaming the object loses it.
         if (listIndex > 0)
         {
-            if (PlayerPrefs.GetInt(vehicles[listIndex].gameObject.name.ToString(), 0) == 1)
+            if (PlayerPrefs.GetInt(vehicles[listIndex].gameObject.name, 0) == 1)
             {
                 lockImg.SetActive(false);
                 SelButton.SetActive(true);
@@ -137,7 +137,7 @@ public class VehicleSelect : MonoBehaviour
 
         if (listIndex > 0)
         {
-            if (PlayerPrefs.GetInt(vehicles[listIndex].gameObject.name.ToString(), 0) == 1)
+            if (PlayerPrefs.GetInt(vehicles[listIndex].gameObject.name, 0) == 1)
             {
                 lockImg.SetActive(false);
                 SelButton.SetActive(true);
@@ -193,7 +193,7 @@ public class VehicleSelect : MonoBehaviour
             lockImg.SetActive(false);
             SelButton.SetActive(true);
 
-            PlayerPrefs.SetInt(vehicles[listIndex].gameObject.name.ToString(), 1);
+            PlayerPrefs.SetInt(vehicles[listIndex].gameObject.name, 1);
         }
         else
         {
