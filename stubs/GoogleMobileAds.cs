@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK, an ad service that is not rebuilt here: no ad is
-// fetched; what is requested, shown and destroyed is logged, and an interstitial shows only once loaded.
+// fetched; what is requested, shown and destroyed is logged, and an interstitial shows only once
+// loaded.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api {
